@@ -10,7 +10,7 @@ namespace PortableInstaller.Tests
     public abstract class TempFolderTest : IDisposable
     {
         private readonly string previous = Environment.GetEnvironmentVariable("TMPDIR");
-        protected readonly string TempFolder = Directory.CreateTempSubdirectory("PortableInstaller.Tests.").FullName + "/";
+        protected readonly string TempFolder = Directory.CreateTempSubdirectory("PortableInstaller.Tests.").FullName;
 
         protected TempFolderTest()
         {
