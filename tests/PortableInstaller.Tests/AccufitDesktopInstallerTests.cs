@@ -26,11 +26,11 @@ namespace PortableInstaller.Tests
         {
             Assert.Equal("Application not found. Installation is required.", installer.DoStatusCheck());
 
-            string packages = Directory.CreateDirectory(Path.Combine(TempFolder, "InstalledPackages")).FullName;
-            File.WriteAllText(Path.Combine(packages, "melnelix-pc_500gktnthkrde"), "2.1.0.0");
+            string installed = Path.Combine(Directory.CreateDirectory(Path.Combine(TempFolder, "InstalledPackages")).FullName, "melnelix-pc_500gktnthkrde");
+            File.WriteAllText(installed, "2.1.0.0");
             Assert.Equal("Application is installed but outdated. Installed version: 2.1.0.0, To be installed: 2.2.0.0.", installer.DoStatusCheck());
 
-            File.WriteAllText(Path.Combine(packages, "melnelix-pc_500gktnthkrde"), "2.2.0.0");
+            File.WriteAllText(installed, "2.2.0.0");
             Assert.Equal("Application is already installed. Version: 2.2.0.0.", installer.DoStatusCheck());
         }
     }
