@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.ComponentModel;
 using System.Data;
 using System.Diagnostics;
 using System.IO;
@@ -51,8 +52,15 @@ namespace PortableInstaller
                 UseShellExecute = true
             };
 
-            Process p = Process.Start(psi);
-            p.WaitForExit();
+            try
+            {
+                Process p = Process.Start(psi);
+                p.WaitForExit();
+            }
+            catch (Win32Exception ex) when (ex.NativeErrorCode == 1223) // ERROR_CANCELLED: the administrator prompt was declined
+            {
+                Console.WriteLine("Driver installation cancelled: " + ex.Message);
+            }
         }
         public bool IsInstalled()
         {
