@@ -4,7 +4,7 @@ using System.Windows.Controls;
 namespace PortableInstaller
 {
     /// <summary>
-    /// Interaction logic for InstallerWindow.xaml
+    /// Interaction logic for MainWindow.xaml
     /// </summary>
     public partial class MainWindow : Window
     {
