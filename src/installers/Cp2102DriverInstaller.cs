@@ -170,7 +170,6 @@ namespace PortableInstaller
         {
             // create the temporary directory for driver files
             string tempDirectoryPath = Path.Combine(Path.GetTempPath(), "CP2102_Driver_Files");
-            string resourceName = ZIP_RESOURCE_NAME;
 
             // 2. Prepare the destination folder
             if (Directory.Exists(tempDirectoryPath)) Directory.Delete(tempDirectoryPath, true);
@@ -179,7 +178,7 @@ namespace PortableInstaller
             // 3. Load the zip resource stream
             Assembly assembly = Assembly.GetExecutingAssembly();
 
-            using (Stream resourceStream = assembly.GetManifestResourceStream(resourceName))
+            using (Stream resourceStream = assembly.GetManifestResourceStream(ZIP_RESOURCE_NAME))
             using (ZipArchive archive = new ZipArchive(resourceStream))
             {
                 // 4. Extract all files to the temporary directory
