@@ -15,7 +15,7 @@ namespace PortableInstaller
     {
         private const string PackageFamilyName = "melnelix-pc_500gktnthkrde";
         private readonly string RESOURCE_NAME = $"PortableInstaller.resources.MelnelixPCSoftware_{majorVersion}.{minorVersion}.{patchVersion}.{buildVersion}_x64.msix";
-        private Version resourceVersion = new Version("2.2.0.0");
+        private Version resourceVersion = new Version(majorVersion, minorVersion, patchVersion, buildVersion);
         // create private variables for the version of the MSIX package to install, should be the same as the version in the resource name
         private const int majorVersion = 2;
         private const int minorVersion = 2;
